@@ -74,6 +74,7 @@ public class PlayerLife : MonoBehaviour
         if (died && durability > 0) {
             UnDisablePlayer();
             CancelInvoke("GameOverMenu");
+            CancelInvoke("DisablePlayer");
             died = false;
         }
 
