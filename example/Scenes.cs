@@ -124,7 +124,9 @@ public static class Scenes
         Make("Car", player.transform).AddComponent<Tilter>();
         GameObject cameraPosition = Make("CameraPosition", player.transform, 0, 3, -8);
         cameraPosition.AddComponent<Tilter>();
-        Add<Light>("CarLights", player.transform, 0, 0, 2).gameObject.AddComponent<LightSwitch>();
+        Light carLights = Add<Light>("CarLights", player.transform, 0, 0, 2);
+        carLights.enabled = false;
+        carLights.gameObject.AddComponent<LightSwitch>();
 
         Host.Set(movement, "speedText", Text("Speed", hud.transform));
         Host.Set(movement, "gearText", Text("Gear", hud.transform));

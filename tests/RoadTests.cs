@@ -66,6 +66,10 @@ public class RoadTests : GameTest
         GameObject[] cars = GameObject.FindGameObjectsWithTag("Traffic");
         Drive(0, 14);
         Assert.Equal(2, cars.Length);
+        foreach (GameObject car in cars)
+        {
+            car.transform.position = car.transform.position + new Vector3(0.5f, 0, 0);
+        }
         Run("wait 1");
         foreach (GameObject car in cars)
         {
@@ -134,6 +138,7 @@ public class RoadTests : GameTest
         Run("drive 1 0 1");
         Assert.True(car.GetComponent<CollisionSide>().side);
         Assert.StartsWith("Scratched traffic", Text("Message1"));
+        Assert.Equal("181", Text("Durability"));
     }
 
     [Theory]
