@@ -74,7 +74,11 @@ public static class Program
     public static string Status()
     {
         var parts = Scenes.texts.Where(t => t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text)).Select(t => t.gameObject.name + ": " + t.text);
-        string menus = string.Join(", ", Scenes.menus.Where(m => m.activeInHierarchy).Select(m => m.name));
-        return string.Join(" | ", parts.Prepend("menus: " + menus).Prepend("scene " + SceneManager.GetActiveScene().buildIndex));
+        return string.Join(" | ", parts.Prepend("menus: " + Menus()).Prepend("scene " + SceneManager.GetActiveScene().buildIndex));
+    }
+
+    public static string Menus()
+    {
+        return string.Join(", ", Scenes.menus.Where(m => m.activeInHierarchy).Select(m => m.name));
     }
 }

@@ -45,7 +45,7 @@ public abstract class GameTest
 
     protected static string Menus()
     {
-        return string.Join(", ", Scenes.menus.Where(m => m.activeInHierarchy).Select(m => m.name));
+        return Program.Menus();
     }
 
     protected static GameObject Find(string name)
