@@ -82,6 +82,20 @@ public class RoadTests : GameTest
         Assert.DoesNotContain(cars.First(c => c.GetComponent<TrafficCarMovement>().currentLane > 2), Host.scene);
     }
 
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void LeftLanesStillGetCarsWhenTheRightLanesRunOutOfPlaces(bool withPlayer)
+    {
+        Begin(1);
+        LevelController.rightLaneDirection = LevelController.leftLaneDirection = withPlayer;
+        TrafficSpawner.numberOfCarsToSpawn = 18;
+        GameObject[] before = GameObject.FindGameObjectsWithTag("Traffic");
+        Drive(0, 14);
+        Run("wait 10.5");
+        Assert.Contains(GameObject.FindGameObjectsWithTag("Traffic").Except(before), c => c.GetComponent<TrafficCarMovement>().currentLane > 2);
+    }
+
     [Fact]
     public void HardHitsDestroyObstaclesAndSoftOnesLeaveThemInPlace()
     {

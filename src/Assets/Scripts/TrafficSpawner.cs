@@ -274,7 +274,7 @@ public class TrafficSpawner : MonoBehaviour
             {
                 if (spawnPositionsRight.Count <= 0)
                 {
-                    return;
+                    break;
                 }
                 SpawnCar(spawnPositionsRight, LevelController.rightLaneDirection);
             }

@@ -43,7 +43,7 @@ public class TrafficSpawnerRP : MonoBehaviour
             {
                 if (spawnPositionsRight.Count <= 0)
                 {
-                    return;
+                    break;
                 }
                 SpawnCar(spawnPositionsRight, LevelController.rightLaneDirection);
             }
