@@ -82,25 +82,24 @@ public class ObstacleDestroyer : MonoBehaviour
         if (collision.gameObject.CompareTag("Player")) {
             rb.velocity = new Vector3(rb.velocity.x, 0, rb.velocity.z);
 
-            ObstacleDestroyer obDs = this;
             CollisionSide collSide = GetComponent<CollisionSide>();
             PlayerLife pl = collision.gameObject.GetComponent<PlayerLife>();
 
             if (collSide.onCooldown) { return; }
-            if (obDs.destroyed) { return; }
+            if (destroyed) { return; }
 
             float speedDifferenceZ = Mathf.Abs(pl.currentVelocity.z);
             float speedDifferenceX = Mathf.Abs(pl.currentVelocity.x);
             float damage = pl.GetDamage(speedDifferenceZ, speedDifferenceX, collSide.side);
 
-            float finalDamage = damage * obDs.damageMultiplier;
+            float finalDamage = damage * damageMultiplier;
             pl.dealDamage((int)finalDamage);
 
-            if (damage * pl.damageToObstacleMultiplier > obDs.damageToDestroy) {
-                obDs.Hit(true);
-                pl.DestroyObstacle(obDs);
+            if (damage * pl.damageToObstacleMultiplier > damageToDestroy) {
+                Hit(true);
+                pl.DestroyObstacle(this);
             } else {
-                obDs.Hit(false);
+                Hit(false);
             }
 
             collSide.InvokeResetCooldown();
