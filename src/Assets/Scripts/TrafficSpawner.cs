@@ -159,29 +159,29 @@ public class TrafficSpawner : MonoBehaviour
 
     bool SpawnPositionObstructed(Transform spawnPosition)
     {
-        bool loop = false;
+        bool obstructed = false;
         RaycastHit hit;
 
         if (Physics.Raycast(spawnPosition.position, -spawnPosition.forward, out hit, spawnDistancing))
         {
             if (hit.collider.CompareTag("Traffic") || hit.collider.CompareTag("Player"))
             {
-                loop = true;
+                obstructed = true;
             }
         }
 
-        if (!loop)
+        if (!obstructed)
         {
             if (Physics.Raycast(spawnPosition.position, spawnPosition.forward, out hit, spawnDistancing))
             {
                 if (hit.collider.CompareTag("Traffic") || hit.collider.CompareTag("Player"))
                 {
-                    loop = true;
+                    obstructed = true;
                 }
             }
 
         }
-        return loop;
+        return obstructed;
     }
 
     void SpawnCar(List<SpawnPos> spawnPositions, bool direction)

@@ -73,7 +73,7 @@ public class TrafficSpawnerRP : MonoBehaviour
     {
         for (int i = 0; i < laneMarkers.childCount; i++)
         {
-            bool loop = false;
+            bool obstructed = false;
             Transform marker = laneMarkers.GetChild(i);
             RaycastHit hit;
 
@@ -81,23 +81,23 @@ public class TrafficSpawnerRP : MonoBehaviour
             {
                 if (hit.collider.CompareTag("Traffic") || hit.collider.CompareTag("Player"))
                 {
-                    loop = true;
+                    obstructed = true;
                 }
             }
 
-            if (!loop)
+            if (!obstructed)
             {
                 if (Physics.Raycast(marker.position, marker.forward, out hit, spawnDistancing))
                 {
                     if (hit.collider.CompareTag("Traffic") || hit.collider.CompareTag("Player"))
                     {
-                        loop = true;
+                        obstructed = true;
                     }
                 }
 
             }
 
-            if (!loop)
+            if (!obstructed)
             {
                 spawnPositions.Add(new SpawnPos(marker, lane));
             }
