@@ -191,8 +191,7 @@ public class TrafficSpawner : MonoBehaviour
             return;
         }
 
-        int index;
-        index = Random.Range(0, spawnPositions.Count);
+        int index = Random.Range(0, spawnPositions.Count);
 
         if (SpawnPositionObstructed(spawnPositions[index].transform))
         {
