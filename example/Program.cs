@@ -1,4 +1,4 @@
-// The start: does Unity's part for the game. Loads the menu scene, then reads the player's input from standard
+// The example program: does Unity's part for the game. Loads the menu scene, then reads the player's input from standard
 // input, a command a line, runs the frames and prints what the player sees. An optional first argument seeds Random.
 using System.Globalization;
 using System.Linq;
